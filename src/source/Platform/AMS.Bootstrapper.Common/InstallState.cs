@@ -1,0 +1,11 @@
+namespace Ixdalin.Ace.Bootstrapper.Common
+{
+    public enum InstallState
+    {
+        Detecting,
+        Ready,
+        Applying,
+        Succeeded,
+        Failed
+    }
+}

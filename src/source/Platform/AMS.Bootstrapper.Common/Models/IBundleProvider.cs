@@ -1,0 +1,7 @@
+namespace Ixdalin.Ace.Bootstrapper.Common.Models
+{
+    public interface IBundleProvider
+    {
+        Bundle GetBundle();
+    }
+}
