@@ -82,20 +82,22 @@ namespace Stubs
             Application.OnExecuteBegin(toInstall.Count);
             for (var i = 0; i < toInstall.Count && status == 0; i++)
             {
-                Application.OnExecutePackageBegin(toInstall[i], true);
-                if (toInstall[i] == failingPackageId)
+                var packageId = toInstall[i];
+                Application.OnExecutePackageBegin(packageId, true);
+                if (packageId == failingPackageId)
                 {
                     status = InstallFailure;
-                    Application.OnError(ErrorType.WindowsInstaller, toInstall[i], 1603, "Fatal error during installation.", 0, 0, new string[0], 0);
+                    Application.OnError(ErrorType.WindowsInstaller, packageId, 1603, "Fatal error during installation.", 0, 0, new string[0], 0);
                 }
                 else
                 {
-                    packages[toInstall[i]] = PackageState.Present;
-                    Application.OnExecuteProgress(toInstall[i], 100, 100 * (i + 1) / toInstall.Count);
-                    Application.OnProgress(100, 100 * (i + 1) / toInstall.Count);
+                    packages[packageId] = PackageState.Present;
+                    var overallPercentage = 100 * (i + 1) / toInstall.Count;
+                    Application.OnExecuteProgress(packageId, 100, overallPercentage);
+                    Application.OnProgress(100, overallPercentage);
                 }
 
-                Application.OnExecutePackageComplete(toInstall[i], status, ApplyRestart.None, 0);
+                Application.OnExecutePackageComplete(packageId, status, ApplyRestart.None, 0);
             }
 
             Application.OnExecuteComplete(status);
